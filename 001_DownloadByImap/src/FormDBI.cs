@@ -64,6 +64,7 @@ namespace DownloadByImap
             {
                 MessageBox.Show(this, "ファイルが破損しています。お手数ですが再インストールしてください。", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 Application.Exit();
+                return;
             }
 #pragma warning restore 612, 618
             // Connects straight away when the saved server, account and password are all filled
@@ -214,7 +215,7 @@ namespace DownloadByImap
         /// <param name="e"></param>
         private void AboutNamingRules_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("NamingRules.html");
+            this.OpenHelp("NamingRules.html");
         }
 
         /// <summary>
@@ -224,7 +225,25 @@ namespace DownloadByImap
         /// <param name="e"></param>
         private void About_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("About.html");
+            this.OpenHelp("About.html");
+        }
+
+        /// <summary>
+        /// ヘルプファイルを開く
+        /// </summary>
+        /// <param name="file">ファイル名</param>
+        private void OpenHelp(string file)
+        {
+            // Mono's shell execute on Linux no longer hands a document to the desktop's opener, so
+            // xdg-open is named there.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start("xdg-open", file);
+            }
+            else
+            {
+                Process.Start(file);
+            }
         }
 
         /// <summary>
@@ -669,11 +688,12 @@ namespace DownloadByImap
 
         /// <summary>
         /// Replaces every character that is invalid in a file name, including both path separators,
-        /// so the result is a single path segment.
+        /// so the result is a single path segment. With IsFile false, only the characters that are
+        /// invalid in a path are replaced, so the separators and the nesting stay.
         /// </summary>
         public string ReplaceInvalidChar(string strOrg, char chrReplace = '_', bool IsFile = true)
         {
-            foreach (char chr in Path.GetInvalidFileNameChars())
+            foreach (char chr in IsFile ? Path.GetInvalidFileNameChars() : Path.GetInvalidPathChars())
             {
                 strOrg = strOrg.Replace(chr, chrReplace);
             }
