@@ -31,9 +31,10 @@ namespace DownloadByImap.Tests
             Thread ui = new Thread(() =>
             {
                 using (boxes = new MessageBoxes())
+                using (var find = new System.Windows.Forms.Timer { Interval = 10, Enabled = true })
                 {
-                    form = new FormDBI();
-                    Application.Run(form);
+                    find.Tick += (sender, e) => form = form ?? Application.OpenForms.OfType<FormDBI>().FirstOrDefault();
+                    typeof(FormDBI).Assembly.EntryPoint.Invoke(null, null);
                 }
             });
             ui.SetApartmentState(ApartmentState.STA);
