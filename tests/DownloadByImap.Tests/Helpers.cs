@@ -17,7 +17,9 @@ namespace DownloadByImap.Tests
     /// </summary>
     static class Server
     {
-        public const string Address = "127.0.0.1:10143";
+        public const string Host = "127.0.0.1";
+        public const int Port = 10143;
+        public static readonly string Address = Host + ":" + Port;
         public const string Account = "dbi";
         public const string Password = "dbi-pass";
 
@@ -29,7 +31,7 @@ namespace DownloadByImap.Tests
         {
             using (ImapClient client = new ImapClient())
             {
-                client.Connect("127.0.0.1", 10143, MailKit.Security.SecureSocketOptions.None);
+                client.Connect(Host, Port, MailKit.Security.SecureSocketOptions.None);
                 client.Authenticate(Account, Password);
                 IMailFolder root = client.GetFolder(client.PersonalNamespaces[0]);
                 foreach (IMailFolder old in client.GetFolders(client.PersonalNamespaces[0]).Where(f => f != client.Inbox).OrderByDescending(f => f.FullName.Length))
