@@ -82,6 +82,13 @@ namespace DownloadByImap
         /// <param name="e"></param>
         void FormDBI_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // ダウンロード中は閉じない（中止してから閉じる）
+            if (this.btnExec.Text == stop)
+            {
+                e.Cancel = true;
+                return;
+            }
+
             // Saves the bound settings, including the password, because the bindings update the
             // settings on every change.
             SyvoFen.Application.Properties.Settings.Default.Save();
@@ -640,8 +647,14 @@ namespace DownloadByImap
                                         // and "a[1].pdf" present, the count is 2 and the new name
                                         // is "a[2].pdf". The count also includes unrelated files
                                         // that share the prefix, so the numbers are not always
-                                        // consecutive.
-                                        strNamingRules = String.Format("{0}[{1}]{2}", Path.GetFileNameWithoutExtension(strNamingRules), Directory.GetFiles(strDestination, Path.GetFileNameWithoutExtension(strNamingRules) + "*").Count(), Path.GetExtension(strNamingRules));
+                                        // consecutive. A number already taken, as "a[2].pdf" after
+                                        // "a[1].pdf" was deleted, is passed over.
+                                        int intNumber = Directory.GetFiles(strDestination, Path.GetFileNameWithoutExtension(strNamingRules) + "*").Count();
+                                        while (File.Exists(Path.Combine(strDestination, String.Format("{0}[{1}]{2}", Path.GetFileNameWithoutExtension(strNamingRules), intNumber, Path.GetExtension(strNamingRules)))))
+                                        {
+                                            intNumber++;
+                                        }
+                                        strNamingRules = String.Format("{0}[{1}]{2}", Path.GetFileNameWithoutExtension(strNamingRules), intNumber, Path.GetExtension(strNamingRules));
                                     }
                                     Console.WriteLine(Path.Combine(strDestination, strNamingRules));
 
@@ -661,15 +674,20 @@ namespace DownloadByImap
                                     // 中断
                                     if (this.abort)
                                     {
-                                        // The stop request is checked only after each attachment
-                                        // is saved, so the file in progress is always finished
-                                        // first. The exception is caught at the end of
+                                        // The stop request is checked after each attachment and
+                                        // after each mail, so the file in progress is always
+                                        // finished first. The exception is caught at the end of
                                         // DownloadFiles, which shows the message, and the using
                                         // block disposes the connection.
                                         throw new ApplicationException("ダウンロードを中止しました。");
                                     }
                                 }
 
+                                // 中断（添付ファイルのないメールの後も）
+                                if (this.abort)
+                                {
+                                    throw new ApplicationException("ダウンロードを中止しました。");
+                                }
                             }
                         }
 

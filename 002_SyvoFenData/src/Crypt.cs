@@ -116,13 +116,16 @@ namespace SyvoFen.Data
 
 		public static string DecryptString(byte[] bytes, string Password, Encoding Enc)
 		{
-			string Ret1 = "";
-			string Ret2 = "";
-			try { Ret1 = DecryptString(bytes, Password, Enc, false); }
+			// 文字として正しく読めない復号結果は失敗とする
+			Encoding Strict = Encoding.GetEncoding(Enc.CodePage, EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback);
+			string Ret1 = null;
+			string Ret2 = null;
+			try { Ret1 = DecryptString(bytes, Password, Strict, false); }
 			catch { }
-			try { Ret2 = DecryptString(bytes, Password, Enc, true); }
-			catch { }
-			return String.IsNullOrEmpty(Ret2) ? Ret1 : String.IsNullOrEmpty(Ret1) ? Ret2 : (Ret1.Length < Ret2.Length ? Ret2 : Ret1);
+			try { Ret2 = DecryptString(bytes, Password, Strict, true); }
+			catch { if (Ret1 == null) throw; }
+			// 圧縮されたデータは展開できるので、展開できた結果を返す
+			return Ret2 ?? Ret1;
 		}
 
 		public static string DecryptString(byte[] bytes, string Password, Encoding Enc, bool DoDecompress)

@@ -29,6 +29,9 @@ namespace DownloadByImap.Tests
             byte[] bytes = Crypt.EncryptString(text, "pass");
             Assert.True(bytes.Length < Crypt.EncryptString(text, "pass", false).Length);
             Assert.Equal(text, Crypt.DecryptString(Crypt.ByteArray2Hex(bytes), "pass"));
+            // Compressed short text, whose undecompressed bytes read as more characters than it has.
+            text = "添付ファイルを一括でダウンロードします。保存名はルールに従って付けられます。";
+            Assert.Equal(text, Crypt.DecryptString(Crypt.ByteArray2Hex(Crypt.EncryptString(text, "pass")), "pass"));
         }
 
         [Fact]

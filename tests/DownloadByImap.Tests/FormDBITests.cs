@@ -128,11 +128,14 @@ namespace DownloadByImap.Tests
         }
 
         [Fact]
-        public void DownloadWithEmptyRuleKeepsOwnNamesOfMailsThatMatchTheCondition()
+        public void DownloadWithEmptyRuleKeepsOwnNamesOfMailsThatMatchTheConditionAndOverwritesNothing()
         {
             Server.Fill(("INBOX", Server.Mail(date, "Invoice 1", ("invoice.pdf", "x"))),
                         ("INBOX", Server.Mail(date, "Other", ("other.pdf", "y"))));
             string destination = NewFolder();
+            // Two files before: the count of "invoice*" gives [2], which is taken.
+            File.WriteAllText(Path.Combine(destination, "invoice.pdf"), "old");
+            File.WriteAllText(Path.Combine(destination, "invoice[2].pdf"), "old 2");
             using (FormDBI form = new FormDBI())
             using (MessageBoxes boxes = new MessageBoxes())
             {
@@ -144,11 +147,13 @@ namespace DownloadByImap.Tests
 
                 Assert.Equal(new[] { "ダウンロードが完了しました。" }, boxes.Texts);
             }
-            Assert.Equal(new[] { Path.Combine(destination, "invoice.pdf") }, Directory.GetFiles(destination, "*", SearchOption.AllDirectories));
+            string[] names = { "invoice.pdf", "invoice[2].pdf", "invoice[3].pdf" };
+            Assert.Equal(new[] { "old", "old 2", "x" }, names.Select(name => File.ReadAllText(Path.Combine(destination, name))));
+            Assert.Equal(3, Directory.GetFiles(destination, "*", SearchOption.AllDirectories).Length);
         }
 
         [Fact]
-        public void StopEndsTheDownloadAfterTheAttachmentInHand()
+        public void CloseIsRefusedAndStopEndsTheDownloadAfterTheAttachmentInHand()
         {
             Server.Fill(("INBOX", Server.Mail(date, "1", ("c1.txt", "1"))),
                         ("INBOX", Server.Mail(date, "2", ("c2.txt", "2"))),
@@ -159,11 +164,13 @@ namespace DownloadByImap.Tests
             {
                 Button exec = form.Get<Button>("btnExec");
                 IntPtr handle = form.Handle;
-                // A click on the button as soon as it reads 中止, confirmed by OK.
+                // A close of the window, then a click on the button, as soon as it reads 中止; the
+                // stop is confirmed by OK.
                 exec.TextChanged += (sender, e) =>
                 {
                     if (exec.Text == "中止(&S)...")
                     {
+                        form.BeginInvoke(new Action(form.Close));
                         form.BeginInvoke(new Action(() => form.Call("btnExec_Click", null, EventArgs.Empty)));
                     }
                 };
@@ -175,6 +182,7 @@ namespace DownloadByImap.Tests
 
                 Assert.Equal(new[] { "ダウンロードを中止してもよろしいですか？", "ダウンロードを中止しました。" }, boxes.Texts);
                 Assert.Equal("実行(&E)...", exec.Text);
+                Assert.False(form.IsDisposed);
             }
             Assert.Single(Directory.GetFiles(destination));
         }
@@ -224,6 +232,10 @@ namespace DownloadByImap.Tests
                 }
                 form.Call("FormDBI_FormClosing", null, null);
             }
+            // The password is not written to the settings file as it was typed.
+            string file = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "user.config", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).Last();
+            Assert.Contains("saved Account", File.ReadAllText(file));
+            Assert.DoesNotContain("saved Password", File.ReadAllText(file));
             Settings.Default.Reload();
             using (FormDBI form = new FormDBI())
             {

@@ -1,4 +1,7 @@
+using System;
 using System.Configuration;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace SyvoFen.Application.Properties
 {
@@ -37,14 +40,25 @@ namespace SyvoFen.Application.Properties
         }
 
         /// <summary>
-        /// パスワード
+        /// パスワード（ユーザーごとに暗号化して保存する）
         /// </summary>
         [UserScopedSetting]
         [DefaultSettingValue("")]
         public string Password
         {
-            get { return (string)this["Password"]; }
-            set { this["Password"] = value; }
+            get
+            {
+                try
+                {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String((string)this["Password"]), null, DataProtectionScope.CurrentUser));
+                }
+                catch
+                {
+                    // 空の値と、暗号化せずに保存された値はそのまま読む
+                    return (string)this["Password"];
+                }
+            }
+            set { this["Password"] = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)); }
         }
 
         /// <summary>
