@@ -649,12 +649,14 @@ namespace DownloadByImap
                                         // that share the prefix, so the numbers are not always
                                         // consecutive. A number already taken, as "a[2].pdf" after
                                         // "a[1].pdf" was deleted, is passed over.
-                                        int intNumber = Directory.GetFiles(strDestination, Path.GetFileNameWithoutExtension(strNamingRules) + "*").Count();
-                                        while (File.Exists(Path.Combine(strDestination, String.Format("{0}[{1}]{2}", Path.GetFileNameWithoutExtension(strNamingRules), intNumber, Path.GetExtension(strNamingRules)))))
+                                        string strRuleName = Path.GetFileNameWithoutExtension(strNamingRules);
+                                        string strRuleExtension = Path.GetExtension(strNamingRules);
+                                        int intNumber = Directory.GetFiles(strDestination, strRuleName + "*").Count();
+                                        do
                                         {
-                                            intNumber++;
+                                            strNamingRules = String.Format("{0}[{1}]{2}", strRuleName, intNumber++, strRuleExtension);
                                         }
-                                        strNamingRules = String.Format("{0}[{1}]{2}", Path.GetFileNameWithoutExtension(strNamingRules), intNumber, Path.GetExtension(strNamingRules));
+                                        while (File.Exists(Path.Combine(strDestination, strNamingRules)));
                                     }
                                     Console.WriteLine(Path.Combine(strDestination, strNamingRules));
 

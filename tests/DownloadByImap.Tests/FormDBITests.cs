@@ -233,9 +233,9 @@ namespace DownloadByImap.Tests
                 form.Call("FormDBI_FormClosing", null, null);
             }
             // The password is not written to the settings file as it was typed.
-            string file = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "user.config", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).Last();
-            Assert.Contains("saved Account", File.ReadAllText(file));
-            Assert.DoesNotContain("saved Password", File.ReadAllText(file));
+            string file = File.ReadAllText(Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "user.config", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).Last());
+            Assert.Contains("saved Account", file);
+            Assert.DoesNotContain("saved Password", file);
             Settings.Default.Reload();
             using (FormDBI form = new FormDBI())
             {
