@@ -62,7 +62,7 @@ namespace SyvoFen.Data
 						using (MemoryStream InputStream = new MemoryStream(Enc.GetBytes(Str)))
 						using (DeflateStream def = new DeflateStream(cs, CompressionMode.Compress))
 						{
-							while ((ReadLen = InputStream.Read(buf, 0, 4096)) > 0)
+							while ((ReadLen = InputStream.Read(buf, 0, buf.Length)) > 0)
 							{
 								if (DoCompress)
 								{
@@ -160,14 +160,14 @@ namespace SyvoFen.Data
 					{
 						if (DoDecompress)
 						{
-							while ((ReadLen = def.Read(buf, 0, 4096)) > 0)
+							while ((ReadLen = def.Read(buf, 0, buf.Length)) > 0)
 							{
 								OutputStram.Write(buf, 0, ReadLen);
 							}
 						}
 						else
 						{
-							while ((ReadLen = cs.Read(buf, 0, 4096)) > 0)
+							while ((ReadLen = cs.Read(buf, 0, buf.Length)) > 0)
 							{
 								OutputStram.Write(buf, 0, ReadLen);
 							}
@@ -185,9 +185,9 @@ namespace SyvoFen.Data
 		public static byte[] Hex2ByteArray(string HexString)
 		{
 			if (string.IsNullOrEmpty(HexString)) throw new ArgumentNullException();
-			if (((HexString.Length & 1) == 1)) HexString = "0" + HexString;
+			if ((HexString.Length & 1) == 1) HexString = "0" + HexString;
 			List<byte> ByteArray = new List<byte>();
-			for (int i = 0; i < HexString.Length - 1; i++, i++) ByteArray.Add(Convert.ToByte(HexString.Substring(i, 2), 16));
+			for (int i = 0; i < HexString.Length - 1; i += 2) ByteArray.Add(Convert.ToByte(HexString.Substring(i, 2), 16));
 			return ByteArray.ToArray();
 		}
 
