@@ -547,7 +547,7 @@ namespace DownloadByImap
                                 string strSecond = message.Date.Second.ToString("00");
                                 // Sender and subject are made safe for use as file names, with '_'
                                 // in place of invalid characters, before they go into the rule.
-                                string strEmail = this.ReplaceInvalidChar(message.From.Email.ToString(), '_');
+                                string strEmail = this.ReplaceInvalidChar(message.From.Email, '_');
                                 string strFrom = this.ReplaceInvalidChar(message.From.DisplayName, '_');
                                 string strSubject = this.ReplaceInvalidChar(message.Subject, '_');
 
