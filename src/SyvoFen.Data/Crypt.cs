@@ -118,14 +118,14 @@ namespace SyvoFen.Data
 		{
 			// 文字として正しく読めない復号結果は失敗とする
 			Encoding Strict = Encoding.GetEncoding(Enc.CodePage, EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback);
-			string Ret1 = null;
-			string Ret2 = null;
-			try { Ret1 = DecryptString(bytes, Password, Strict, false); }
-			catch { }
-			try { Ret2 = DecryptString(bytes, Password, Strict, true); }
-			catch { if (Ret1 == null) throw; }
-			// 圧縮されたデータは展開できるので、展開できた結果を返す
-			return Ret2 ?? Ret1;
+			// 圧縮されたデータは展開できるので、展開できればその結果を返し、できなければ展開せずに読む
+			try { return DecryptString(bytes, Password, Strict, true); }
+			catch
+			{
+				try { return DecryptString(bytes, Password, Strict, false); }
+				catch { }
+				throw;
+			}
 		}
 
 		public static string DecryptString(byte[] bytes, string Password, Encoding Enc, bool DoDecompress)
