@@ -48,14 +48,15 @@ namespace SyvoFen.Application.Properties
         {
             get
             {
+                string stored = (string)this["Password"];
                 try
                 {
-                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String((string)this["Password"]), null, DataProtectionScope.CurrentUser));
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(stored), null, DataProtectionScope.CurrentUser));
                 }
                 catch
                 {
                     // 空の値と、暗号化せずに保存された値はそのまま読む
-                    return (string)this["Password"];
+                    return stored;
                 }
             }
             set { this["Password"] = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)); }
